@@ -5,7 +5,7 @@ namespace ESMConfigurator
 {
     /// <summary>
     /// Exposes one LIN line of captured logger data through the Stream interface, optionally
-    /// inverted.
+    /// inverted: the line's logic analyzer samples, eight to a byte, the first in the highest bit.
     /// </summary>
     public class LoggerStreamStorage : Stream
     {
@@ -23,6 +23,7 @@ namespace ESMConfigurator
         bool hasPendingByte;
         long bitShift;
         LoggerStorage storage;
+        List<byte> lineData;
         /// <summary>
         /// The chunk list is wrapped by reference in a new LoggerStorage, so the caller's list and
         /// this stream share the same arrays.
@@ -45,7 +46,46 @@ namespace ESMConfigurator
 
         public override long Length
         {
-            get { return 0; }
+            get { return LineData.Count; }
+        }
+
+        /// <summary>
+        /// The line's bytes, gathered from the storage on first use.
+        /// </summary>
+        List<byte> LineData
+        {
+            get
+            {
+                if (lineData != null)
+                    return lineData;
+                lineData = new List<byte>();
+                storage.ResetStack(storage.StorageData);
+                bool linOverflow = false, canOverflow = false;
+                double timestampMcs = 0;
+                long timestampSteps = 0;
+                byte[] item = null;
+                LoggerStorage.DATA_ITEM_TYPE type;
+                while ((type = storage.PopDataItem(ref linOverflow, ref canOverflow, ref timestampMcs, ref timestampSteps, ref item)) != LoggerStorage.DATA_ITEM_TYPE.NO_DATA_ITEM)
+                    if (type == LoggerStorage.DATA_ITEM_TYPE.LOGIC_ANALYZER)
+                        foreach (byte sample in item)
+                        {
+                            currentByte = (byte)((currentByte << 1) | ((sample >> (int)streamLine) & 1));
+                            hasPendingByte = ++bitShift < 8;
+                            if (!hasPendingByte)
+                            {
+                                lineData.Add(currentByte);
+                                currentByte = 0;
+                                bitShift = 0;
+                            }
+                        }
+                if (hasPendingByte)
+                {
+                    byte[] last = { currentByte };
+                    shiftBitsInByte(last, 0, false, 8 - bitShift);
+                    lineData.Add(last[0]);
+                }
+                return lineData;
+            }
         }
         /// <summary>
         /// Position is stored exactly as given, with no range check against the data.
@@ -64,7 +104,8 @@ namespace ESMConfigurator
 
         public override long Seek(long offset, SeekOrigin origin)
         {
-            return 0;
+            position = offset + (origin == SeekOrigin.Begin ? 0 : origin == SeekOrigin.Current ? position : Length);
+            return position;
         }
 
         public override bool CanWrite
@@ -87,16 +128,32 @@ namespace ESMConfigurator
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            return 0;
+            int read = (int)System.Math.Max(0, System.Math.Min(count, Length - position));
+            for (int i = 0; i < read; i++)
+            {
+                buffer[offset + i] = LineData[(int)position++];
+                shiftBitsInByte(buffer, offset + i, invertSignal, 0);
+            }
+            return read;
         }
 
+        /// <summary>
+        /// Shifts the byte at byteOffset left by shift bits, then inverts it when asked.
+        /// </summary>
         void shiftBitsInByte( byte[] ba, int byteOffset, bool invert, long shift)
         {
+            ba[byteOffset] = (byte)(ba[byteOffset] << (int)shift);
+            if (invert)
+                ba[byteOffset] = (byte)~ba[byteOffset];
         }
 
+        /// <summary>
+        /// The next byte, or -1 at the end of the data.
+        /// </summary>
         public override int ReadByte()
         {
-            return 0;
+            byte[] one = new byte[1];
+            return Read(one, 0, 1) == 1 ? one[0] : -1;
         }
     }
 }

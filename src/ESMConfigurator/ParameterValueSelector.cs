@@ -123,6 +123,9 @@ namespace ESMConfigurator
             int i;
 
             // Remove all old controls
+            foreach (object old in IocUL4StJx)
+                if (old is Control)
+                    groupBox.Controls.Remove((Control)old);
             IocUL4StJx.Clear();
 
             // Create parameters controls
@@ -219,8 +222,8 @@ namespace ESMConfigurator
                 }
             }
 
-            // Everything is hidden first; in wizard mode only the Enabled state and text of Next
-            // and Previous are changed afterwards.
+            // Everything is hidden first; in wizard mode Next and Previous are shown again with
+            // their Enabled state and text.
             nextButton.Hide();
             previousButton.Hide();
             infoLabel.Hide();
@@ -229,9 +232,10 @@ namespace ESMConfigurator
             // If we are in wizard mode
             if (isWizardMode)
             {
+                nextButton.Show();
+                previousButton.Show();
                 if (ParameterIndex == 0)
                 {
-                    nextButton.Hide();
                     previousButton.Enabled = false;
                 }
                 else
@@ -255,8 +259,8 @@ namespace ESMConfigurator
                 }
                 else
                 {
-                    // Before the last page Next stays disabled until something else enables it.
-                    nextButton.Enabled = false;
+                    // Before the last page Next moves on.
+                    nextButton.Enabled = true;
                     nextButton.Text = Language.Langue.txt_word_next;
                 }
             }
@@ -492,7 +496,6 @@ namespace ESMConfigurator
                 // clicked.
                 if (ParameterIndex == 0)
                 {
-                    nextButton.Hide();
                     previousButton.Enabled = false;
                 }
                 else
@@ -502,7 +505,6 @@ namespace ESMConfigurator
             }
             else
             {
-                nextButton.Hide();
                 previousButton.Enabled = false;
             }
         }
@@ -530,7 +532,7 @@ namespace ESMConfigurator
                 }
                 else
                 {
-                    nextButton.Enabled = false;
+                    nextButton.Enabled = true;
                     nextButton.Text = Language.Langue.txt_word_next;
                 }
 

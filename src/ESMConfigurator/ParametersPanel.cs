@@ -5,6 +5,14 @@ using System.Windows.Forms;
 
 namespace ESMConfigurator
 {
+    /// <summary>
+    /// The panel asks its owner for the value of parameter index (OnGetValue), tells that the
+    /// user wants another value for it (OnQueryValue), and that its value changed (OnUpdateValue).
+    /// </summary>
+    public delegate void _OnGetValue(ParametersPanel panel, int index);
+    public delegate void _OnQueryValue(ParametersPanel panel, int index);
+    public delegate void _OnUpdateValue(ParametersPanel panel, int index);
+
     public partial class ParametersPanel : UserControl
     {   
         IContainer components;
@@ -45,6 +53,7 @@ namespace ESMConfigurator
         void InitializeComponent()
         {
             components = new Container();
+            this.VisibleChanged += new EventHandler(this.ParametersPanel_VisibleChanged);
         }
 
         public int NameHeight
@@ -70,18 +79,30 @@ namespace ESMConfigurator
         }
 
         /// <summary>
-        /// Always returns true in its current form, including when no parameter set has been
-        /// assigned.
+        /// Adds the name of each shown parameter that has no value to undefinedParameters, and
+        /// returns whether there was none. True when no parameter set has been assigned.
         /// </summary>
         public bool IsAllParametersDefined(ref List<string> undefinedParameters)
         {
             if (null == _params)
                 return true;
-            return true;
+            if (undefinedParameters == null)
+                undefinedParameters = new List<string>();
+            int count = undefinedParameters.Count;
+            foreach (LinkLabel link in LinkLabels)
+            {
+                ParameterItem item = (ParameterItem)link.Tag;
+                if (item.SelectedOption == null)
+                    undefinedParameters.Add(_params.Param[item.Index].Name);
+            }
+            return undefinedParameters.Count == count;
         }
+        /// <summary>
+        /// The value code of the option shown for parameter index.
+        /// </summary>
         public uint GetParameterValue(int index)
         {
-            return 0;
+            return ((ParameterItem)LinkLabels[index].Tag).ValueCode;
         }
         /// <summary>
         /// Returns the first option of the stored parameter whose Name equals param.Name. When no
@@ -144,18 +165,82 @@ namespace ESMConfigurator
             this.valueOnNewLine = false;
         }
 
+        /// <summary>
+        /// Shows a name label and a value link for each parameter, on one line or the value on
+        /// the next; forced parameters cannot be changed, and with skipUnvisible a parameter with
+        /// no option takes no row. OnGetValue asks the owner for each value.
+        /// </summary>
         public void ShowParametersPanel( bool valueOnNewLine, int nameWidth, int valueWidth, bool skipUnvisible)
         {
+            this.valueOnNewLine = valueOnNewLine;
+            Controls.Clear();
+            Labels.Clear();
+            LinkLabels.Clear();
+            isInited = false;
+            if (null == _params)
+                return;
+            separatorHeightPlus = nameHeight + separatorHeight;
+            int top = 0;
+            for (int i = 0; i < _params.Param.Count; i++)
+            {
+                Xml2CSharp.Param param = _params.Param[i];
+                bool forced = _forcedParams != null && _forcedParams.Param.Exists(p => p.Name == param.Name);
+                bool visible = !skipUnvisible || (param.Option != null && param.Option.Count > 0);
+                Label name = new Label { Text = param.Name, Left = 0, Top = top, Width = nameWidth, Height = nameHeight, Visible = visible };
+                if (valueOnNewLine && visible)
+                    top += nameHeight;
+                LinkLabel value = new LinkLabel { Left = valueOnNewLine ? separatorWidth : nameWidth + separatorWidth, Top = top, Width = valueWidth, Height = nameHeight, Visible = visible };
+                value.Tag = new ParameterItem(i) { IsEnabled = !forced };
+                value.LinkClicked += delegate(object sender, LinkLabelLinkClickedEventArgs e)
+                {
+                    if (_onQueryValue != null)
+                        _onQueryValue(this, ((ParameterItem)((LinkLabel)sender).Tag).Index);
+                };
+                if (visible)
+                    top += separatorHeightPlus;
+                Labels.Add(name);
+                LinkLabels.Add(value);
+                Controls.Add(name);
+                Controls.Add(value);
+            }
+            for (int i = 0; i < _params.Param.Count; i++)
+                if (_onGetValue != null)
+                    _onGetValue(this, i);
+            isInited = true;
+            updateControlValue();
         }
 
+        /// <summary>
+        /// Shows opt as the value of the parameter named like param; OnUpdateValue tells of it
+        /// unless noFireOnUpdateValue.
+        /// </summary>
         public void SetParameterValue(Xml2CSharp.Param param, Xml2CSharp.Option opt, bool noFireOnUpdateValue)
         {
+            int index = null == _params ? -1 : _params.Param.FindIndex(p => p.Name == param.Name);
+            if (index < 0 || index >= LinkLabels.Count)
+                return;
+            ParameterItem item = (ParameterItem)LinkLabels[index].Tag;
+            item.SelectedOption = opt;
+            item.ValueCode = null == opt ? 0 : opt.Value;
+            updateControlValue();
+            if (!noFireOnUpdateValue && _onUpdateValue != null)
+                _onUpdateValue(this, index);
         }
         void ParametersPanel_VisibleChanged(object sender, EventArgs e)
         {
+            if (Visible)
+                updateControlValue();
         }
         void updateControlValue()
         {
+            if (!isInited)
+                return;
+            foreach (LinkLabel link in LinkLabels)
+            {
+                ParameterItem item = (ParameterItem)link.Tag;
+                link.Text = null == item.SelectedOption ? "?" : item.SelectedOption.Name;
+                link.Enabled = item.IsEnabled;
+            }
         }
         bool checkDependent(Xml2CSharp.Param _param)
         {

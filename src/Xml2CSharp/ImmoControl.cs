@@ -13,5 +13,7 @@ namespace Xml2CSharp
         public SupportList SupportList { get; set; }
         [XmlElement(ElementName = "Adapters")]
         public Adapters Adapters { get; set; }
+        [XmlElement(ElementName = "AdditionalSettings")]
+        public AdditionalSettings AdditionalSettings { get; set; }
     }
 }

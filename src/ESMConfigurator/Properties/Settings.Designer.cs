@@ -11,5 +11,19 @@ namespace ESMConfigurator.Properties {
                 return defaultInstance;
             }
         }
+
+        /// <summary>
+        /// Where the newest program version is published, as text.
+        /// </summary>
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://www.vendor.example/version.txt")]
+        public string VersionUrl {
+            get {
+                return ((string)(this["VersionUrl"]));
+            }
+            set {
+                this["VersionUrl"] = value;
+            }
+        }
     }
 }

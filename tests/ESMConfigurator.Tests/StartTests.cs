@@ -1,0 +1,28 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ESMConfigurator.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void MainWindowHasItsControlsAndItsMenuShowsTheServiceWindow()
+        {
+            using (FormMain form = Form.Loaded())
+            {
+                MenuStrip menu = Form.Get<MenuStrip>(form, "menuStrip");
+                Assert.Same(menu, form.MainMenuStrip);
+                Assert.Contains(Form.Get<ListView>(form, "listViewManufacturiers"), Form.Get<Panel>(form, "panelCar").Controls.Cast<Control>());
+                Service service = Form.Get<Service>(form, "ap");
+                Assert.False(service.Visible);
+                Form.Get<ToolStripMenuItem>(form, "eSMFwViewToolStripMenuItem").PerformClick();
+                Assert.True(service.Visible);
+                service.Close();
+                Assert.False(service.IsDisposed);
+                Form.Get<ToolStripMenuItem>(form, "viewStatToolStripMenuItem").PerformClick();
+                Assert.True(service.Visible);
+            }
+        }
+    }
+}
