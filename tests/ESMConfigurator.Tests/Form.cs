@@ -1,7 +1,10 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using ESMConfigurator;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ESMConfigurator.Tests
 {
@@ -27,14 +30,34 @@ namespace ESMConfigurator.Tests
             return owner.GetType().GetMethod(method, All).Invoke(owner, args);
         }
 
+        public static readonly string ModuleFile = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/module.txt"));
+
         /// <summary>
-        /// A main window, loaded as Application.Run loads it.
+        /// A main window, shown as Application.Run shows it, with the module file attached
+        /// (none for null) and the device timer's first tick done.
         /// </summary>
-        public static FormMain Loaded()
+        public static FormMain Loaded(string moduleFile = null)
         {
+            Environment.SetEnvironmentVariable(PortAPILib.CoSiDevice.ModuleVariable, moduleFile);
             FormMain form = new FormMain();
-            Call(form, "FormMain_Load", form, EventArgs.Empty);
+            form.Show();
+            Call(form, "timerDevice_Tick", form, EventArgs.Empty);
             return form;
+        }
+
+        public static string Log(FormMain form)
+        {
+            return Get<TextBox>(form, "textBoxLog").Text;
+        }
+
+        /// <summary>
+        /// The settings flash as the module answers it.
+        /// </summary>
+        public static byte[] ModuleFlash(FormMain form)
+        {
+            byte[] flash;
+            form.device.Exchange((byte)FormMain.DeviceCmd.CMD_READ_FLASH, new byte[0], out flash);
+            return flash;
         }
     }
 }
