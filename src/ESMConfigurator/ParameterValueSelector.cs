@@ -201,8 +201,8 @@ namespace ESMConfigurator
                     IocUL4StJx.Add(button);
                 }
 
-                // Subscribes to the control stored on the parameter itself, so every rebuild adds
-                // one more handler to the same control.
+                // Subscribes to the control stored on the parameter itself: setValue stores the
+                // control just made, so each rebuild's control gets one handler.
                 if (o.RadioButton != null)
                 {
                     // Event to send when the radiobutton get clicked
