@@ -397,8 +397,7 @@ namespace ESMConfigurator
 
         private void viewStatToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ap.Show();
-            ap.BringToFront();
+            eSMFwViewToolStripMenuItem_Click(sender, e);
         }
 
         private void linkLabelProgrammingAdditionalInfo_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -495,7 +494,7 @@ namespace ESMConfigurator
                 return;
             modification = (Xml2CSharp.Modification)listViewModifications.SelectedItems[0].Tag;
             addUserActionToLog("Modification selected", modification.Name);
-            if (!isModificationSupported(modification))
+            if (!findAdapterAndBaseModification(modification, out adapter, out baseMod) || !findMode(adapter, out mode))
             {
                 labelProgrammingInfo.Text = "";
                 labelSpecialSettings.Text = "";
@@ -504,8 +503,6 @@ namespace ESMConfigurator
                 disableAndClearSettings();
                 return;
             }
-            findAdapterAndBaseModification(modification, out adapter, out baseMod);
-            findMode(adapter, out mode);
             labelProgrammingInfo.Text = "Adapter " + adapter.ID + (baseMod == modification ? "" : ", as for " + baseMod.Name);
             labelSpecialSettings.Text = getAdapterSpecialSetting(adapter) ?? "";
             labelInfo.Text = "Voltage: " + (getAdapterVoltageRange(adapter) ?? "any") + Environment.NewLine + (getAdapterSimilarWarning(adapter) ?? "");
@@ -1398,9 +1395,9 @@ namespace ESMConfigurator
                 device.OnDataExchangeTimeout += onDataExchangeTimeoutEventHandler;
                 device.OnProgress += usbProgressCallback;
                 deviceTypeStr = "ESM module";
-                if (LoadDeviceInfo())
-                    SelectModificationByFWID();
-                UpdateParamsValues();
+                // Selecting the module's car shows its values; else the shown car gets them.
+                if (!LoadDeviceInfo() || !SelectModificationByFWID())
+                    UpdateParamsValues();
                 updateControls();
             }
             else if (deviceTypeStr != "")

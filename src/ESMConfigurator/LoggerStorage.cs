@@ -74,8 +74,6 @@ namespace ESMConfigurator
             currentTimestamp = 0;
             timestampHigh = 0;
             finalTimestamp = 0;
-            overflow = false;
-            itemCount = 0;
         }
         public void AddData( byte[] pipeData, ref bool lin1TxReady, ref bool lin2TxReady, ref bool canTxReady)
         {
@@ -122,10 +120,8 @@ namespace ESMConfigurator
             byteIndex += 4 + length;
             linOverflow = (type & 0x40) != 0;
             canOverflow = (type & 0x80) != 0;
-            overflow = linOverflow || canOverflow;
             timestampSteps = currentTimestamp;
             timestampMcs = currentTimestamp * StepMcs;
-            itemCount++;
             return (DATA_ITEM_TYPE)(type & 0x3F);
         }
 
