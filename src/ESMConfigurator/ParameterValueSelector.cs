@@ -252,8 +252,9 @@ namespace ESMConfigurator
 
                     // Event to update in case the value is changed
                     EventHandler oEventHandler = new EventHandler(EventShowLastPage);
-                    // A new handler is added on each visit to the last page; earlier ones are
-                    // never removed.
+                    // The handler of an earlier visit is removed first, so it is added only once.
+                    this.Leave -= oEventHandler;
+                    this.MouseLeave -= oEventHandler;
                     this.Leave += oEventHandler;
                     this.MouseLeave += oEventHandler;
                 }
@@ -527,6 +528,8 @@ namespace ESMConfigurator
 
                     // Event to update in case the value is changed
                     EventHandler oEventHandler = new EventHandler(EventShowLastPage);
+                    this.Leave -= oEventHandler;
+                    this.MouseLeave -= oEventHandler;
                     this.Leave += oEventHandler;
                     this.MouseLeave += oEventHandler;
                 }
@@ -546,6 +549,8 @@ namespace ESMConfigurator
 
                 // Event to update continue button in case of settin valu on last panel using direct link
                 EventHandler oEventHandler = new EventHandler(EventShowLastPage);
+                this.Leave -= oEventHandler;
+                this.MouseLeave -= oEventHandler;
                 this.Leave += oEventHandler;
                 this.MouseLeave += oEventHandler;
             }
@@ -575,6 +580,8 @@ namespace ESMConfigurator
 
             // Event to update continue button in case of settin valu on last panel using direct link
             EventHandler oEventHandler = new EventHandler(EventShowLastPage);
+            this.Leave -= oEventHandler;
+            this.MouseLeave -= oEventHandler;
             this.Leave += oEventHandler;
             this.MouseLeave += oEventHandler;
         }
