@@ -592,6 +592,10 @@ namespace ESMConfigurator
         {
             // Reset params
             Configuration.xmlDocument.AdditionalSettings.ForcedParams.Reset_To_Default();
+            // The values shown come from OnGetValue where it answers, so its host is given each
+            // default too.
+            for (int p = 0; onSetValue != null && p < Configuration.xmlDocument.AdditionalSettings.ForcedParams.Params.Count; p++)
+                onSetValue(Configuration.xmlDocument.AdditionalSettings.ForcedParams.Params[p], p, Configuration.xmlDocument.AdditionalSettings.ForcedParams.Params[p].Value);
 
             // If in wizard mode
             if (isWizardMode)
@@ -602,18 +606,14 @@ namespace ESMConfigurator
             }
             else
             {
-                // if not then refresh only the current param
+                // if not then refresh the controls of every param, as every param was reset
                 int i;
 
                 for (i = 0; i < IocUL4StJx.Count; i++)
                     if (IocUL4StJx[i].GetType() == typeof(setValue))
                     {
                         setValue controlValue = (setValue)IocUL4StJx[i];
-                        // Outside wizard mode only the controls bound to the current parameter
-                        // reload; the others keep their old display although their values were
-                        // reset.
-                        if (controlValue.Parameter == Configuration.xmlDocument.AdditionalSettings.ForcedParams.Params[ParameterIndex])
-                            controlValue._UpdateGetParameter(e, new EventArgs());
+                        controlValue._UpdateGetParameter(e, new EventArgs());
                     }
             }
         }
