@@ -37,13 +37,15 @@ namespace ESMConfigurator.Tests
                 Assert.Equal(13, Form.ModuleFlash(form)[5]);
                 Form.Call(wizard, "PreviousButton_Click", wizard, EventArgs.Empty);
                 Assert.Equal(0, wizard.ParameterIndex);
+                // Back on the first page Next still leads on.
+                Assert.True(Form.Get<Button>(wizard, "nextButton").Visible);
             }
         }
 
         [Fact]
         public void ResetRestoresEveryDefault()
         {
-            using (FormMain form = Form.Loaded())
+            using (FormMain form = Form.Loaded(Form.ModuleFile))
             {
                 ParameterValueSelector wizard = Opened(form);
                 Settings.Params[0].ComboBoxValue.SelectedIndex = 7;
@@ -52,7 +54,9 @@ namespace ESMConfigurator.Tests
                 Form.Call(wizard, "ResetButton_Click", wizard, EventArgs.Empty);
                 Assert.Equal(2, Settings.Params[0].Value);
                 Assert.Equal(4, Settings.Params[3].Value);
+                // The defaults reach the flash that the page shows its values from.
                 Assert.Equal(2, Settings.Params[0].ComboBoxValue.SelectedIndex);
+                Assert.Equal(2, form.GetByteFromFlash(4));
             }
         }
 
