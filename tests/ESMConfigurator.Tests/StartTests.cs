@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -22,6 +23,12 @@ namespace ESMConfigurator.Tests
                 Assert.False(service.IsDisposed);
                 Form.Get<ToolStripMenuItem>(form, "viewStatToolStripMenuItem").PerformClick();
                 Assert.True(service.Visible);
+                // Closing for good frees each window and its designer components (timers, dialogs).
+                service.Dispose();
+                form.Dispose();
+                Assert.True(service.IsDisposed && form.IsDisposed);
+                Assert.Empty(Form.Get<IContainer>(service, "components").Components);
+                Assert.Empty(Form.Get<IContainer>(form, "components").Components);
             }
         }
     }
