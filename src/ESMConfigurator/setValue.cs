@@ -31,8 +31,6 @@ namespace ESMConfigurator
                     valueControl.Tag = this;
             }
 
-            public Params Parameter { get { return parameter; } }
-
             int Index { get { return Configuration.xmlDocument.AdditionalSettings.ForcedParams.Params.IndexOf(parameter); } }
 
             /// <summary>
