@@ -309,15 +309,15 @@ namespace ESMConfigurator
             deviceSupportImmoControl = false;
         }
 
-        bool decodeManufacturierFromFWId(byte firmwareMfrID, out Xml2CSharp.Manufacturier curMfr, out Xml2CSharp.Model curModel, out Xml2CSharp.Modification TestModification)
+        bool decodeManufacturierFromFWId(byte firmwareMfrID, out Xml2CSharp.Manufacturier curMfr, out Xml2CSharp.Model curModel, out Xml2CSharp.Modification curModification)
         {
             curMfr = bmControls.SupportList.Manufacturier.Find(m => m.ID == firmwareMfrID.ToString());
             curModel = null;
-            TestModification = null;
+            curModification = null;
             return curMfr != null;
         }
 
-        bool decodeModulationFromFWId(byte firmwareMfrID, UInt16 firmwareModID)
+        bool decodeModificationFromFWId(byte firmwareMfrID, UInt16 firmwareModID)
         {
             Xml2CSharp.Manufacturier mfr, carMfr;
             Xml2CSharp.Model model;
@@ -325,7 +325,7 @@ namespace ESMConfigurator
             return decodeManufacturierFromFWId(firmwareMfrID, out mfr, out model, out mod) && decodeCarFromFWId(firmwareModID, out carMfr, out model, out mod) && mfr == carMfr;
         }
 
-        bool decodeCarFromFWId(UInt16 carId, out Xml2CSharp.Manufacturier curMfr, out Xml2CSharp.Model curModel, out Xml2CSharp.Modification TestModification)
+        bool decodeCarFromFWId(UInt16 carId, out Xml2CSharp.Manufacturier curMfr, out Xml2CSharp.Model curModel, out Xml2CSharp.Modification curModification)
         {
             UInt16 id;
             foreach (Xml2CSharp.Manufacturier mfr in bmControls.SupportList.Manufacturier)
@@ -335,12 +335,12 @@ namespace ESMConfigurator
                         {
                             curMfr = mfr;
                             curModel = model;
-                            TestModification = mod;
+                            curModification = mod;
                             return true;
                         }
             curMfr = null;
             curModel = null;
-            TestModification = null;
+            curModification = null;
             return false;
         }
 
@@ -352,7 +352,7 @@ namespace ESMConfigurator
             Xml2CSharp.Manufacturier mfr;
             Xml2CSharp.Model model;
             Xml2CSharp.Modification mod;
-            if (deviceFirmwareID == null || !decodeModulationFromFWId(deviceFirmwareID[0], deviceCarID) || !decodeCarFromFWId(deviceCarID, out mfr, out model, out mod))
+            if (deviceFirmwareID == null || !decodeModificationFromFWId(deviceFirmwareID[0], deviceCarID) || !decodeCarFromFWId(deviceCarID, out mfr, out model, out mod))
             {
                 addUserActionToLog("Select module's car", deviceFirmwareID == null ? "no module read" : "car ID " + deviceCarID + " is not in the car database");
                 return false;
