@@ -61,7 +61,7 @@ namespace ESMConfigurator
         private string logFPath;
         private string logFTitle;
         public bool productionMode = false;
-        Service ap;
+        Service serviceForm;
         DeviceConnection deviceConnection = null;
         Xml2CSharp.ImmoControl bmControls = null;
 
@@ -196,7 +196,7 @@ namespace ESMConfigurator
             // the controls depend on it running first, so any work in the constructor goes after
             // this call.
             InitializeComponent();
-            ap = new Service(this);
+            serviceForm = new Service(this);
         }
 
         private void FormMain_Load(object sender, EventArgs e)
@@ -237,7 +237,7 @@ namespace ESMConfigurator
         private void usbProgressCallback(double progressPercents)
         {
             progressBarUsb.Value = Math.Min(Math.Max((int)progressPercents, progressBarUsb.Minimum), progressBarUsb.Maximum);
-            ap.SetUpdateModuleState(true, progressPercents);
+            serviceForm.SetUpdateModuleState(true, progressPercents);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace ESMConfigurator
             addUserActionToLog("Module read", "firmware " + deviceFWVersionStr + " build " + build + ", car ID " + deviceCarID + ", kit " + deviceKitID + ", GUID " + deviceSerial + ", signature " + deviceSignatureState);
             if (showExtendedLogSettings && deviceFlashData != null)
                 addUserActionToLog("Settings flash", LoggerStorage.ByteArrayToString(deviceFlashData));
-            ap.LoadDeviceInfo();
+            serviceForm.LoadDeviceInfo();
             return deviceFlashData != null;
         }
         
@@ -292,7 +292,7 @@ namespace ESMConfigurator
             addUserActionToLog(action, imageFile);
             progressBarUsb.Value = 0;
             bool done = device.WriteBuffer((byte)DeviceCmd.CMD_WR_BUF_MAIN, File.ReadAllBytes(imageFile), 256);
-            ap.SetUpdateModuleState(false, progressBarUsb.Value);
+            serviceForm.SetUpdateModuleState(false, progressBarUsb.Value);
             addUserActionToLog(action, done ? "done" : "failed");
             if (done && LoadDeviceInfo())
                 UpdateParamsValues();
@@ -391,8 +391,8 @@ namespace ESMConfigurator
 
         private void eSMFwViewToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ap.Show();
-            ap.BringToFront();
+            serviceForm.Show();
+            serviceForm.BringToFront();
         }
 
         private void viewStatToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1437,7 +1437,7 @@ namespace ESMConfigurator
             settingsModified = false;
             UpdateParamsValues();
             updateControls();
-            ap.LoadDeviceInfo();
+            serviceForm.LoadDeviceInfo();
         }
     }
 }

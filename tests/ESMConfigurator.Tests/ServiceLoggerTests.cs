@@ -27,9 +27,9 @@ namespace ESMConfigurator.Tests
         public void TestDataExchangeAnswersWithAndWithoutModule()
         {
             using (FormMain form = Form.Loaded(Form.ModuleFile))
-                Assert.Equal("", Form.Get<Service>(form, "ap").TestDataExchange());
+                Assert.Equal("", Form.Get<Service>(form, "serviceForm").TestDataExchange());
             using (FormMain form = Form.Loaded())
-                Assert.Equal("No module attached", Form.Get<Service>(form, "ap").TestDataExchange());
+                Assert.Equal("No module attached", Form.Get<Service>(form, "serviceForm").TestDataExchange());
         }
 
         [Fact]
@@ -84,7 +84,7 @@ namespace ESMConfigurator.Tests
             Captured().ExportToFile(file);
             using (FormMain form = Form.Loaded())
             {
-                Service service = Form.Get<Service>(form, "ap");
+                Service service = Form.Get<Service>(form, "serviceForm");
                 Form.Get<LoggerStorage>(service, "dataLogger").ImportFromFile(file);
                 Form.Call(service, "drawLogicAnalyzer");
                 GraphPane pane = Form.Get<Service.CarDataGraph[]>(service, "LoggerChannels")[1].graph.GraphPane;

@@ -15,7 +15,7 @@ namespace ESMConfigurator.Tests
                 MenuStrip menu = Form.Get<MenuStrip>(form, "menuStrip");
                 Assert.Same(menu, form.MainMenuStrip);
                 Assert.Contains(Form.Get<ListView>(form, "listViewManufacturiers"), Form.Get<Panel>(form, "panelCar").Controls.Cast<Control>());
-                Service service = Form.Get<Service>(form, "ap");
+                Service service = Form.Get<Service>(form, "serviceForm");
                 Assert.False(service.Visible);
                 Form.Get<ToolStripMenuItem>(form, "eSMFwViewToolStripMenuItem").PerformClick();
                 Assert.True(service.Visible);
