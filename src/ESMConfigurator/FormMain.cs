@@ -129,7 +129,7 @@ namespace ESMConfigurator
         private System.Windows.Forms.Label labelProgrammingInfo;
         private System.Windows.Forms.LinkLabel linkLabelSpecialSettingsAdditionalInfo;
         private System.Windows.Forms.Label labelSpecialSettings;
-        private System.Windows.Forms.LinkLabel linkLabel1;
+        private System.Windows.Forms.LinkLabel linkLabelInfo;
         private System.Windows.Forms.Label labelInfo;
         private System.Windows.Forms.LinkLabel linkLabelProgrammingModeInfo;
         private System.Windows.Forms.Panel panelCar;
@@ -410,7 +410,7 @@ namespace ESMConfigurator
             showAdapterInfo("SpecialSetting");
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelInfo_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             showAdapterInfo("Info");
         }
@@ -1120,7 +1120,7 @@ namespace ESMConfigurator
             this.labelProgrammingInfo = new System.Windows.Forms.Label();
             this.linkLabelSpecialSettingsAdditionalInfo = new System.Windows.Forms.LinkLabel();
             this.labelSpecialSettings = new System.Windows.Forms.Label();
-            this.linkLabel1 = new System.Windows.Forms.LinkLabel();
+            this.linkLabelInfo = new System.Windows.Forms.LinkLabel();
             this.labelInfo = new System.Windows.Forms.Label();
             this.linkLabelProgrammingModeInfo = new System.Windows.Forms.LinkLabel();
             this.panelCar = new System.Windows.Forms.Panel();
@@ -1243,7 +1243,7 @@ namespace ESMConfigurator
             this.flowLayoutPanelLinks.Controls.Add(this.labelProgrammingInfo);
             this.flowLayoutPanelLinks.Controls.Add(this.linkLabelSpecialSettingsAdditionalInfo);
             this.flowLayoutPanelLinks.Controls.Add(this.labelSpecialSettings);
-            this.flowLayoutPanelLinks.Controls.Add(this.linkLabel1);
+            this.flowLayoutPanelLinks.Controls.Add(this.linkLabelInfo);
             this.flowLayoutPanelLinks.Controls.Add(this.labelInfo);
             this.flowLayoutPanelLinks.Controls.Add(this.linkLabelProgrammingModeInfo);
             this.flowLayoutPanelLinks.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
@@ -1256,9 +1256,9 @@ namespace ESMConfigurator
             this.linkLabelSpecialSettingsAdditionalInfo.Text = "Special settings";
             this.linkLabelSpecialSettingsAdditionalInfo.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelSpecialSettingsAdditionalInfo_LinkClicked);
             this.labelSpecialSettings.Size = new System.Drawing.Size(360, 30);
-            this.linkLabel1.AutoSize = true;
-            this.linkLabel1.Text = "Information";
-            this.linkLabel1.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkLabelInfo.AutoSize = true;
+            this.linkLabelInfo.Text = "Information";
+            this.linkLabelInfo.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelInfo_LinkClicked);
             this.labelInfo.Size = new System.Drawing.Size(360, 45);
             this.linkLabelProgrammingModeInfo.AutoSize = true;
             this.linkLabelProgrammingModeInfo.Text = "Programming mode";
