@@ -67,8 +67,8 @@ namespace ESMConfigurator
         /// Separate stopwatches let the port initialisation and the update-packet exchange be timed
         /// on their own.
         /// </summary>
-        private System.Diagnostics.Stopwatch cbInitPortExStopWatch = new System.Diagnostics.Stopwatch();
-        private System.Diagnostics.Stopwatch qdyUpdatePortExPacketStopWatch = new System.Diagnostics.Stopwatch();
+        private System.Diagnostics.Stopwatch initPortExStopWatch = new System.Diagnostics.Stopwatch();
+        private System.Diagnostics.Stopwatch updatePortExPacketStopWatch = new System.Diagnostics.Stopwatch();
         private bool portExchangeActive;
         #endregion
 
