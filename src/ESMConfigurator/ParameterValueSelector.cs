@@ -207,10 +207,10 @@ namespace ESMConfigurator
                 {
                     // Event to send when the radiobutton get clicked
                     // This is done to call OkButton_Click when some parameter is changed
-                    o.RadioButton.CheckedChanged += delegate(object e, EventArgs E)
+                    o.RadioButton.CheckedChanged += delegate(object sender, EventArgs e)
                     {
                         if (controlValue != null)
-                            controlValue._UpdateSetParameter(e, E);
+                            controlValue._UpdateSetParameter(sender, e);
                     };
                 }
 
@@ -368,9 +368,9 @@ namespace ESMConfigurator
 
                             // Event to send when the radiobutton get clicked
                             // This is done to call OkButton_Click when some parameter is changed
-                            r1.CheckedChanged += delegate(object e, EventArgs E)
+                            r1.CheckedChanged += delegate(object sender, EventArgs e)
                             {
-                                oSetValue._UpdateSetParameter(e, E);
+                                oSetValue._UpdateSetParameter(sender, e);
                             };
 
                         }
@@ -427,9 +427,9 @@ namespace ESMConfigurator
 
                             // Event to send when the radiobutton get clicked
                             // This is done to call OkButton_Click when some parameter is changed
-                            r1.CheckedChanged += delegate(object e, EventArgs E)
+                            r1.CheckedChanged += delegate(object sender, EventArgs e)
                             {
-                                oSetValue._UpdateSetParameter(e, E);
+                                oSetValue._UpdateSetParameter(sender, e);
                             };
 
                         }
@@ -483,7 +483,7 @@ namespace ESMConfigurator
         }
 
         // ==================================================
-        private void PreviousButton_Click(object e, EventArgs o)
+        private void PreviousButton_Click(object sender, EventArgs e)
             // ==================================================
         {
             // At the first page Previous only fixes the button state and does not move.
@@ -511,7 +511,7 @@ namespace ESMConfigurator
         }
 
         // ==================================================
-        private void NextButton_Click(object e, EventArgs o)
+        private void NextButton_Click(object sender, EventArgs e)
             // ==================================================
         {
             // Next moves only when not already on the last parameter; otherwise it turns into a
@@ -557,7 +557,7 @@ namespace ESMConfigurator
         }
 
         // ==================================================
-        private void OkButton_Click(object e, EventArgs o)
+        private void OkButton_Click(object sender, EventArgs e)
             // ==================================================
         {
             // OnOK is raised only when parameterModified is set; otherwise OK just hides the
@@ -570,7 +570,7 @@ namespace ESMConfigurator
         }
 
         // ==================================================
-        private void CancelButton_Click(object e, EventArgs o)
+        private void CancelButton_Click(object sender, EventArgs e)
             // ==================================================
         {
             // Cancel leaves wizard mode, so a later show without the flag opens in direct mode.
@@ -587,7 +587,7 @@ namespace ESMConfigurator
         }
 
         // ==================================================
-        private void ResetButton_Click(object e, EventArgs o)
+        private void ResetButton_Click(object sender, EventArgs e)
             // ==================================================
         {
             // Reset params
@@ -613,7 +613,7 @@ namespace ESMConfigurator
                     if (IocUL4StJx[i].GetType() == typeof(setValue))
                     {
                         setValue controlValue = (setValue)IocUL4StJx[i];
-                        controlValue._UpdateGetParameter(e, new EventArgs());
+                        controlValue._UpdateGetParameter(sender, new EventArgs());
                     }
             }
         }
@@ -630,19 +630,19 @@ namespace ESMConfigurator
         }
 
         // ==================================================
-        private int GetPreviousIndex(int e)
+        private int GetPreviousIndex(int index)
             // ==================================================
         {
             // Order comes from AdjParams and may skip parameters, so it need not be index - 1.
-            return AdjParams.GetPreviosParamIndex(e);
+            return AdjParams.GetPreviosParamIndex(index);
         }
 
         // ==================================================
-        private int GetNextIndex(int e)
+        private int GetNextIndex(int index)
             // ==================================================
         {
             // Order comes from AdjParams and may skip parameters, so it need not be index + 1.
-            return AdjParams.GetNextParamIndex(e);
+            return AdjParams.GetNextParamIndex(index);
         }
         // ==================================================
     }

@@ -222,31 +222,31 @@ namespace ESMConfigurator
 		#endregion
 
 		#endregion
-		private void FormSubscribe_Closing(object e, FormClosingEventArgs o)
+		private void FormSubscribe_Closing(object sender, FormClosingEventArgs e)
         {
             // Closed by the user, the window only hides, so that FormMain can show it again.
-            if (o.CloseReason == CloseReason.UserClosing)
+            if (e.CloseReason == CloseReason.UserClosing)
             {
-                o.Cancel = true;
+                e.Cancel = true;
                 Hide();
             }
         }
-		private void cboxKeyName_CurrentChanged(object e, EventArgs o)
+		private void cboxKeyName_CurrentChanged(object sender, EventArgs e)
         {
            
         }
-		private void labelWebVendor_LinkClicked(object e, LinkLabelLinkClickedEventArgs o)
+		private void labelWebVendor_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // On .NET Framework, Process.Start with a URL hands it to the shell, which opens the
             // default browser. If no handler is registered, it throws Win32Exception.
             System.Diagnostics.Process.Start("http://www.vendor.example");
         }
-		private void btnClearLogs_Click(object e, EventArgs o)
+		private void btnClearLogs_Click(object sender, EventArgs e)
         {
             // Clears only the result log text. The statistics labels are left as they are.
             gTestResult.Text = "";
         }
-		private void btnBlockSelect_Click(object e, EventArgs o)
+		private void btnBlockSelect_Click(object sender, EventArgs e)
         {
             using (OpenFileDialog dialog = new OpenFileDialog())
                 if (dialog.ShowDialog(this) == DialogResult.OK)
@@ -258,7 +258,7 @@ namespace ESMConfigurator
 		/// <summary>
 		/// Empties the four login and logout labels.
 		/// </summary>
-		private void btnHexFileSave_Click(object e, EventArgs o)
+		private void btnHexFileSave_Click(object sender, EventArgs e)
         {
             labelInloggen.Text = "";
             labelInlogs.Text = "";
@@ -288,13 +288,13 @@ namespace ESMConfigurator
             return "";
         }
         
-        private void labelHelpWeb_LinkClicked(object e, LinkLabelLinkClickedEventArgs o)
+        private void labelHelpWeb_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // This opens the help link the same way as the vendor link: it goes to the shell's
             // default browser and throws Win32Exception if no handler is registered.
             System.Diagnostics.Process.Start("http://help.vendor.example");
         }
-		private void btnDrawEsmLogicalFile_Click(object e, EventArgs o)
+		private void btnDrawEsmLogicalFile_Click(object sender, EventArgs e)
         {
             using (OpenFileDialog dialog = new OpenFileDialog())
                 if (dialog.ShowDialog(this) == DialogResult.OK)
@@ -341,7 +341,7 @@ namespace ESMConfigurator
             labelLogicAnalyzerStatus.Text = loggerSampleCount + " samples a line";
         }
         
-        private void btnSaveLog_Click(object e, EventArgs o)
+        private void btnSaveLog_Click(object sender, EventArgs e)
         {
             if (saveFileDlgLogRes.ShowDialog(this) == DialogResult.OK)
                 System.IO.File.WriteAllText(saveFileDlgLogRes.FileName, gTestResult.Text);
